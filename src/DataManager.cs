@@ -8,6 +8,13 @@ namespace GARDAREL
 		private string currentDestination;
 		private bool edited;
 		/// <summary>
+		/// The firmware image comes from the program's resources.
+		/// </summary>
+		internal DataManager()
+		{
+			_BinaryData = Properties.YCE01Resources.Firmware;
+		}
+		/// <summary>
 		/// Plain stored value with no range check; any int is accepted.
 		/// </summary>
 		internal int CurrentModel
