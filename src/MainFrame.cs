@@ -665,9 +665,9 @@ namespace GARDAREL
 			}
 			catch
 			{
-				// Any exception ends the sequence. Only when the serial manager was never created
-				// is the run marked cancelled and the message shown here; otherwise the run
-				// completes with no Result.
+				// Any exception ends the sequence. When the serial manager was never created the
+				// run is marked cancelled and the message shown here; otherwise the run ends with
+				// Dialog01_22 as its Result.
 				if (_serialManager == null)
 				{
 					e.Cancel = true;
@@ -675,6 +675,10 @@ namespace GARDAREL
                     String setPrt = (string)e.Result;
                     MessageBox.Show(setPrt, YCE01Resources.CaptionProgramToRadio, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
+				else
+				{
+					e.Result = YCE01Resources.Dialog01_22;
+				}
 				return;
 			}
 
