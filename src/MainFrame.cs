@@ -556,17 +556,17 @@ namespace GARDAREL
 							{
 								size = WriteEnd - position;
 							}
-							byte[] writeDate = new byte[size];
+							byte[] writeData = new byte[size];
 							// BinaryData is indexed from the start of the area, so it must hold at
 							// least wa.Size bytes or Array.Copy throws.
 							Array.Copy(
 								dataManager.BinaryData, 
 								position - wa.Position, 
-								writeDate, 
+								writeData, 
 								0,
 								size);
 
-							int cntRe = 0;
+							int retryCount = 0;
 							while (true)
 							{
 								// Every chunk attempt starts with a status check; a failed status
@@ -598,7 +598,7 @@ namespace GARDAREL
 								// size is at most MAX_WRITE_SIZE, so the byte cast keeps it
 								// intact. A failed send leaves _status as Processing and counts as
 								// a retry.
-								if (_serialManager.SendSerial(_currentCommand, position, (byte)size, writeDate))
+								if (_serialManager.SendSerial(_currentCommand, position, (byte)size, writeData))
 								{
 									if (wait() == SerialStatus.Cancel)
 									{
@@ -615,9 +615,9 @@ namespace GARDAREL
 								// A chunk is tried RetryCount times, status check included each
 								// time; the message then tells a missing reply (Processing) from a
 								// rejected one (Error).
-								cntRe++;
+								retryCount++;
 								//Re try upper limit
-								if (cntRe >= YCE01Utility.RetryCount)
+								if (retryCount >= YCE01Utility.RetryCount)
 								{
 									//Written failure
 									if (_status == SerialStatus.Processing)
