@@ -672,8 +672,7 @@ namespace GARDAREL
 				{
 					e.Cancel = true;
 					e.Result = YCE01Resources.Dialog01_22;
-                    String setPrt = (string)e.Result;
-                    MessageBox.Show(setPrt, YCE01Resources.CaptionProgramToRadio, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(YCE01Resources.Dialog01_22, YCE01Resources.CaptionProgramToRadio, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
 				else
 				{
@@ -893,8 +892,7 @@ namespace GARDAREL
 			else if (e.Result != null)
 			{
 				DialogResult = DialogResult.Abort;
-				String setPrt = (string)e.Result;
-                MessageBox.Show(setPrt, YCE01Resources.CaptionProgramToRadio, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show((string)e.Result, YCE01Resources.CaptionProgramToRadio, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 			else if (e.Error != null)
 			{
