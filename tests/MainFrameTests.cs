@@ -98,7 +98,7 @@ namespace GARDAREL.Tests
         {
             private readonly string _dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             private readonly Process _socat;
-            private readonly Process _radio;
+            private Process _radio;
             private readonly List<string> _lines = new List<string>();
             private readonly ManualResetEvent _ended = new ManualResetEvent(false);
             private MainFrame _frame;
@@ -148,21 +148,43 @@ namespace GARDAREL.Tests
                 _socat = Process.Start("socat", String.Format(
                     "pty,raw,echo=0,link={0}/COM1 pty,raw,echo=0,link={0}/radio", _dir));
                 WaitFor(() => File.Exists(_dir + "/radio"));
-                _radio = Process.Start(new ProcessStartInfo("mono", String.Join(" ",
-                    new[] { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Radio.exe"), _dir + "/radio", version,
-                        "--save", _dir + "/flash.bin" }.Concat(options)))
-                {
-                    UseShellExecute = false,
-                    RedirectStandardOutput = true
-                });
-                _radio.OutputDataReceived += (sender, e) => { lock (_lines) { if (e.Data != null) _lines.Add(e.Data); } };
-                _radio.BeginOutputReadLine();
-                WaitFor(() => Received != null);
+                string[] arguments = new[] { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Radio.exe"),
+                    _dir + "/radio", version, "--save", _dir + "/flash.bin" }.Concat(options).ToArray();
+                Assert.True(StartRadio(arguments) || StartRadio(arguments) || StartRadio(arguments),
+                    "the radio stand-in did not open its port");
 
                 Settings.Default.PortName = _dir + "/COM1";
                 _current = this;
                 Runs.Add(_ended);
                 WaitFor(() => (_frame = OpenForms().OfType<MainFrame>().FirstOrDefault()) != null);
+            }
+
+            /// <summary>
+            /// Start the radio stand-in, in place of one started before; true when it has opened its
+            /// port within 5 s. On CI it once printed nothing for 20 s, for no cause found, so it may
+            /// be started again.
+            /// </summary>
+            private bool StartRadio(string[] arguments)
+            {
+                if (_radio != null && !_radio.HasExited)
+                {
+                    _radio.Kill();
+                    _radio.WaitForExit();
+                }
+                _radio = Process.Start(new ProcessStartInfo("mono", String.Join(" ", arguments))
+                {
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true
+                });
+                _radio.OutputDataReceived += (sender, e) =>
+                {
+                    lock (_lines)
+                    {
+                        if (e.Data != null && sender == _radio) _lines.Add(e.Data);
+                    }
+                };
+                _radio.BeginOutputReadLine();
+                return Within(TimeSpan.FromSeconds(5), () => Received != null);
             }
 
             /// <summary>
@@ -261,12 +283,21 @@ namespace GARDAREL.Tests
 
             private static void WaitFor(Func<bool> condition)
             {
+                Assert.True(Within(TimeSpan.FromSeconds(20), condition), "timed out");
+            }
+
+            private static bool Within(TimeSpan time, Func<bool> condition)
+            {
                 Stopwatch watch = Stopwatch.StartNew();
                 while (!condition())
                 {
-                    Assert.True(watch.Elapsed < TimeSpan.FromSeconds(20), "timed out");
+                    if (watch.Elapsed > time)
+                    {
+                        return false;
+                    }
                     Thread.Sleep(20);
                 }
+                return true;
             }
         }
     }
